@@ -5,6 +5,7 @@
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
+#include <unistd.h>
 
 #define WM_HOTKEY 786
 #define MOD_KEYUP 4096
@@ -50,6 +51,7 @@ static void *ReadKeys(void *pArg)
 		if (0 < nVKey && nVKey < 256)
 		{
 			keybd_event(nVKey, 0, 0, 0);
+			usleep(300000);
 			keybd_event(nVKey, 0, KEYEVENTF_KEYUP, 0);
 		}
 	}
